@@ -162,11 +162,11 @@ namespace BatchTool
             if (VCProjectEditor.IsVersionSupported(VcProjectFile) == false)
             {
                 new Exception(LanguageManager.GetString("errWrongVcProjectVersion") +
-                              VcProjectFile.CGTechDocument.Element("VcProject").Attribute("Version").Value);
+                              VcProjectFile.AlvoNixDocument.Element("VcProject").Attribute("Version").Value);
 
                 System.Windows.MessageBox.Show(
                     LanguageManager.GetString("errWrongVcProjectVersion")
-                    + VcProjectFile.CGTechDocument.Element("VcProject").Attribute("Version").Value);
+                    + VcProjectFile.AlvoNixDocument.Element("VcProject").Attribute("Version").Value);
                 return;
             }
 
@@ -352,7 +352,7 @@ namespace BatchTool
                 return;
             }
 
-            // buildBatchCommandline also passes the IP and optimisation options to
+            // buildBatchCommandline also passes the IP, optimisation and start/stop options to
             // VCProjectEditor. It runs before the file checks, so this happens even when a file is
             // missing.
             string filepath, appToRun, argsPre, argsAfter;
@@ -554,6 +554,9 @@ namespace BatchTool
             {
                 VCProjectEditor.SetIpfileOptions(VcProjectFile, false, "");
             }
+
+            // Start, stop and breakpoint options are removed, so the batch run doesn't halt
+            VCProjectEditor.RemoveStartStopOptions(VcProjectFile);
 
             // Review
             if (ReviewSetting.IsEnabled)

@@ -20,7 +20,7 @@ namespace BatchTool.GUI
         /// </summary>
         public AdditionalParameters(BaseViewModel parent) {
             InitializeComponent();
-            Resources.MergedDictionaries.Add(BatchTool.GUI.LanguageManager.GetResourceDictionary());
+            Resources.MergedDictionaries.Add(BatchTool.LanguageManager.GetResourceDictionary());
             _parent = parent;
             DataContext = parent;
 

@@ -41,7 +41,7 @@ namespace BatchTool.GUI {
 		var listViewDragManager = new ListViewDragDropManager<VcProject>(listViewProjects);
 
             //set up language
-            Resources.MergedDictionaries.Add(BatchTool.GUI.LanguageManager.GetResourceDictionary());
+            Resources.MergedDictionaries.Add(BatchTool.LanguageManager.GetResourceDictionary());
 
             // A missing or non-numeric stored size throws here and is logged, leaving the XAML
             // default size in place.

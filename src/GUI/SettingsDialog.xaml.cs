@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using BatchTool.GUI;
-using VELMEZOLib; // for VERICUT Path: SystemVariable
+using CGTLib; // for VERICUT Path: SystemVariable
+using VELMEZOLib;
 using VELMEZOLib.Converters;
 using Microsoft.Win32;
 
@@ -130,7 +131,7 @@ namespace BatchTool.GUI
             SettingsController.SetSetting(SettingsController.SettingName.PDF_PATH, textPDF.Text);
             SettingsController.SetSetting(SettingsController.SettingName.BROWSER_PATH, textWebbrowser.Text);
             // Stored as the item index and read back by Convert.ToUInt16 on load. With the XAML
-            // order, "0" is HTML and "1" is PDF, so reordering the items changes what saved values
+            // order, "0" is PDF and "1" is HTML, so reordering the items changes what saved values
             // mean.
             SettingsController.SetSetting(SettingsController.SettingName.REPORT_TYPE,comboBoxReportType.SelectedIndex.ToString());
           
