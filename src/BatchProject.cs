@@ -136,6 +136,7 @@ namespace BatchTool
                     return;
 
                 vcProject.Removed += (s, e) => Remove(vcProject);
+                // StatusText announces itself on every read, so only a new Status refreshes the list.
                 vcProject.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == "Status")
@@ -171,7 +172,7 @@ namespace BatchTool
                     try
                     {
                         vcProject.VcProjectCommand("StartBatchProcess");
-                        if (runs && !_stopRequested && SettingsController.GetSetting(SettingsController.SettingName.OpenVericutAfterSimulation) == "True")
+                        if (runs && SettingsController.GetSetting(SettingsController.SettingName.OpenVericutAfterSimulation) == "True")
                             vcProject.VcProjectCommand("OpenVcProject");
                     }
                     catch (Exception ex)
