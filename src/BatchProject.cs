@@ -136,7 +136,7 @@ namespace BatchTool
                     return;
 
                 vcProject.Removed += (s, e) => Remove(vcProject);
-                // StatusText announces itself on every read, so only a new Status refreshes the list.
+                // A new Status also announces StatusText, so only Status refreshes the list.
                 vcProject.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == "Status")

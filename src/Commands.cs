@@ -138,16 +138,17 @@ namespace BatchTool
                             try
                             {
                                 // Only methods with zero or one parameter are invoked; the single
-                                // parameter receives the command parameter. Exceptions are
-                                // swallowed, and DoAfterCommand runs in every case.
+                                // parameter receives the command parameter. An exception is shown,
+                                // and DoAfterCommand runs in every case.
                                 var args = thisType.GetMethod(methodName).GetParameters();
                                 if (args.Length == 0)
                                     thisType.InvokeMember(methodName, BindingFlags.InvokeMethod, null, sender, new object[] { });
                                 else if (args.Length == 1)
                                     thisType.InvokeMember(methodName, BindingFlags.InvokeMethod, null, sender, new[] { x });
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                showError(ex);
                             }
                             finally
                             {
@@ -165,6 +166,14 @@ namespace BatchTool
             }
 
             return inst;
+        }
+
+        /// <summary>
+        /// Shows why a command failed: the method's own exception, not the reflection wrapper.
+        /// </summary>
+        private static void showError(Exception ex)
+        {
+            System.Windows.MessageBox.Show((ex.InnerException ?? ex).Message);
         }
 
         static CommandAdapterFactory()

@@ -29,26 +29,28 @@ namespace BatchTool
                 try
                 {
                     string currentLine;
-                    var file = new System.IO.StreamReader(logfilePath);
-                    while ((currentLine = file.ReadLine()) != null)
+                    using (var file = new System.IO.StreamReader(logfilePath))
                     {
-                        // After removing the label, the rest of the line must parse as an integer.
-                        // For example, with a label "Errors:", the line "Errors: 3" leaves " 3",
-                        // which is 3.
-                        if (currentLine.StartsWith(textForErrorsInLogfile))
-                            if (Convert.ToInt32(currentLine.Replace(textForErrorsInLogfile, "")) > 0)
-                            {
-                                file.Close();
-                                return true;
-                            }
-                        if (currentLine.StartsWith(textForWarningsInLogfile))
-                            if (Convert.ToInt32(currentLine.Replace(textForWarningsInLogfile, "")) > 0)
-                            {
-                                file.Close();
-                                return true;
-                            }
+                        while ((currentLine = file.ReadLine()) != null)
+                        {
+                            // After removing the label, the rest of the line must parse as an integer.
+                            // For example, with a label "Errors:", the line "Errors: 3" leaves " 3",
+                            // which is 3.
+                            if (currentLine.StartsWith(textForErrorsInLogfile))
+                                if (Convert.ToInt32(currentLine.Replace(textForErrorsInLogfile, "")) > 0)
+                                {
+                                    file.Close();
+                                    return true;
+                                }
+                            if (currentLine.StartsWith(textForWarningsInLogfile))
+                                if (Convert.ToInt32(currentLine.Replace(textForWarningsInLogfile, "")) > 0)
+                                {
+                                    file.Close();
+                                    return true;
+                                }
+                        }
+                        file.Close();
                     }
-                    file.Close();
                 }
                 catch (Exception exp)
                 {

@@ -56,6 +56,7 @@ namespace BatchTool
                 _status = value;
 
                 OnPropertyChanged("Status");
+                OnPropertyChanged("StatusText");
             }
         }
         /// returns a text for the current status of the VcProject
@@ -89,8 +90,6 @@ namespace BatchTool
                         retVal = retVal = LanguageManager.GetString("mmStatusTextRunning");
                         break;
                 }
-
-                OnPropertyChanged("StatusText");
 
                 return retVal;
             }
@@ -233,16 +232,16 @@ namespace BatchTool
         /// <returns>string</returns>
         private string getIpFilePath
         {
-            // Returns the first file in the project folder whose name contains the project name,
-            // "-batch_ip-" and ".ip". Text may therefore appear before the extension, as in
-            // part-batch_ip-3.ip. If several files match, whichever GetFiles lists first wins.
+            // Returns the first file in the project folder whose name starts with the project name
+            // and "-batch_ip-" and contains ".ip". Text may therefore appear before the extension,
+            // as in part-batch_ip-3.ip. If several files match, whichever GetFiles lists first wins.
             get
             {
                 var directory = new DirectoryInfo(VcProjectFile.GetDirectoryName);
                 FileInfo[] files = directory.GetFiles();
                 foreach (FileInfo file in files)
                 {
-                    if (file.Name.Contains(VcProjectFile.GetFileNameWithoutExtension.Normalize()) && file.Name.Contains("-batch_ip-") && file.Name.Contains(".ip"))
+                    if (file.Name.StartsWith(VcProjectFile.GetFileNameWithoutExtension.Normalize() + "-batch_ip-") && file.Name.Contains(".ip"))
                     {
                         return file.FullName;
                     }
@@ -324,6 +323,7 @@ namespace BatchTool
         {
             SimulationSetting.DeleteFile();
             AutoDiffSetting.DeleteFile();
+            OptiPathSetting.DeleteFile();
             ReportSetting.DeleteFile();
             IpSetting.DeleteFile();
             ReviewSetting.DeleteFile();
@@ -441,6 +441,8 @@ namespace BatchTool
                                 }
                             }
                         }
+
+                        process.Dispose();
 
                         // disable if complete
                         SimulationSetting.IsEnabled = false;
@@ -567,12 +569,15 @@ namespace BatchTool
             // AdditionalConfiguration
             if (SettingsController.GetSetting(SettingsController.SettingName.AdditionalParametersActive) == "True" && AdditionalParametersSetting.IsEnabled)
             {
-                // Shared parameters are emitted before the project's own, and both sets are added.
-                // An empty value gives a bare quoted flag; otherwise the argument is "name=value".
+                // Shared parameters are emitted before the project's own, and both sets are added,
+                // except %BT_VERICUT_PATH%, which only overrides the executable path. An empty value
+                // gives a bare quoted flag; otherwise the argument is "name=value".
                 if (UseAdditionalParametersFromBatchProject.IsEnabled)
                 {
                     foreach (var parameter in _batchProject.AdditionalParameters)
                     {
+                        if (parameter.Parameter == "%BT_VERICUT_PATH%")
+                            continue;
                         if (string.IsNullOrEmpty(parameter.Value))
                         {
                             argsAfter = argsAfter + " \"" + parameter.Parameter + "\"";
@@ -586,6 +591,8 @@ namespace BatchTool
 
                 foreach (var parameter in AdditionalParameters)
                 {
+                    if (parameter.Parameter == "%BT_VERICUT_PATH%")
+                        continue;
                     if (string.IsNullOrEmpty(parameter.Value))
                     {
                         argsAfter = argsAfter + " \"" + parameter.Parameter + "\"";

@@ -10,7 +10,7 @@ namespace BatchTool
     /// <summary>
     /// Bindable enabled flag plus file path.
     /// </summary>
-    public class VcProjectSetting
+    public class VcProjectSetting : INotifyPropertyChanged
     {
         private bool isEnabled = false;
         /// <summary>

@@ -47,8 +47,8 @@ namespace BatchTool.GUI {
             // default size in place.
             try {
                 //load size
-                this.Width = System.Convert.ToUInt32(SettingsController.GetSetting(SettingsController.SettingName.WindowWidth));
-                this.Height = System.Convert.ToUInt32(SettingsController.GetSetting(SettingsController.SettingName.WindowHeight));
+                this.Width = System.Convert.ToDouble(SettingsController.GetSetting(SettingsController.SettingName.WindowWidth));
+                this.Height = System.Convert.ToDouble(SettingsController.GetSetting(SettingsController.SettingName.WindowHeight));
             }
             catch (Exception ex)
                 {Console.WriteLine("Int Warn: " + ex);}
@@ -275,7 +275,10 @@ namespace BatchTool.GUI {
                 };
                 worker.DoWork += (s, e) => {
                     try {
-                        System.Version remoteVersion = System.Version.Parse(new StreamReader(System.Net.WebRequest.Create("http://www.downloads.example/BatchTool/www/version.txt").GetResponse().GetResponseStream()).ReadToEnd());
+                        System.Version remoteVersion;
+                        using (var response = System.Net.WebRequest.Create("http://www.downloads.example/BatchTool/www/version.txt").GetResponse())
+                        using (var reader = new StreamReader(response.GetResponseStream()))
+                            remoteVersion = System.Version.Parse(reader.ReadToEnd());
                         System.Version localVersion = typeof(BatchProject).Assembly.GetName().Version;
 
                         // System.Version compares component by component, so 1.10 is newer than

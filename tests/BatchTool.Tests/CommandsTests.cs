@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Input;
 using BatchTool;
 using Xunit;
@@ -16,8 +15,6 @@ namespace BatchTool.Tests
             public void Run(string parameter)
             {
                 Received = parameter;
-                if (parameter == "fail")
-                    throw new InvalidOperationException();
             }
 
             public bool CanRun()
@@ -27,7 +24,7 @@ namespace BatchTool.Tests
         }
 
         [Fact]
-        public void UiCommandMethodBecomesCommandWithItsCanPredicateAndSwallowedErrors()
+        public void UiCommandMethodBecomesCommandWithItsCanPredicate()
         {
             var viewModel = new ViewModel();
             var command = (ICommand)viewModel.Commands.GetType().GetProperty("Run").GetValue(viewModel.Commands);
@@ -41,9 +38,6 @@ namespace BatchTool.Tests
             command.Execute("go");
             Assert.Equal("go", viewModel.Received);
             Assert.True(canExecuteChanged);
-
-            command.Execute("fail");
-            Assert.Equal("fail", viewModel.Received);
         }
     }
 }
