@@ -11,7 +11,7 @@ using Microsoft.Win32;
 namespace BatchTool.GUI
 {
     /// <summary>
-    /// Interaction logic for SettingsWindow.xaml
+    /// Interaction logic for SettingsDialog.xaml
     /// </summary>
     public partial class SettingsDialog : INotifyPropertyChanged
     {
