@@ -38,18 +38,11 @@ namespace BatchTool
                             // which is 3.
                             if (currentLine.StartsWith(textForErrorsInLogfile))
                                 if (Convert.ToInt32(currentLine.Replace(textForErrorsInLogfile, "")) > 0)
-                                {
-                                    file.Close();
                                     return true;
-                                }
                             if (currentLine.StartsWith(textForWarningsInLogfile))
                                 if (Convert.ToInt32(currentLine.Replace(textForWarningsInLogfile, "")) > 0)
-                                {
-                                    file.Close();
                                     return true;
-                                }
                         }
-                        file.Close();
                     }
                 }
                 catch (Exception exp)

@@ -53,7 +53,7 @@ namespace BatchTool
 
             // Only the exact string "False" turns on the PDF and browser path checks. The default
             // empty value, "false" and "True" all skip them.
-            if (GetSetting(SettingName.UseDefaultBrowser).ToString() == "False")
+            if (GetSetting(SettingName.UseDefaultBrowser) == "False")
             {
                 if (!IsSettingValid(SettingName.PDF_PATH))
                 {

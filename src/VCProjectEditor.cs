@@ -42,7 +42,7 @@ namespace BatchTool
             if (!IsVersionSupported(_vcProjectFile)) return false;
             // The comparison is case-sensitive, so "On" reads as disabled. The AutoSave/IP element
             // and its End attribute must exist.
-            if (_vcProjectFile.AlvoNixDocument.Element("VcProject").Element("AutoSave").Element("IP").Attribute("End").Value.ToString() == "on")  return true;
+            if (_vcProjectFile.AlvoNixDocument.Element("VcProject").Element("AutoSave").Element("IP").Attribute("End").Value == "on")  return true;
             return false;
         }
 
@@ -60,7 +60,7 @@ namespace BatchTool
 
             // Both branches set When to "each". Switching off leaves the previous Save path in the
             // file.
-            if (storeIPFile == true)
+            if (storeIPFile)
             {
                 // AutoSave/IP with End and When attributes and a Save child must already exist;
                 // nothing is created here.

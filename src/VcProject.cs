@@ -23,7 +23,7 @@ namespace BatchTool
         #endregion
 
         #region private fields
-        private StatusType _status = new StatusType();
+        private StatusType _status = StatusType.Ready;
         #endregion
 
         #region public fields
@@ -87,7 +87,7 @@ namespace BatchTool
                             retVal = LanguageManager.GetString("mmStatusTextError");
                         break;
                     case StatusType.Running:
-                        retVal = retVal = LanguageManager.GetString("mmStatusTextRunning");
+                        retVal = LanguageManager.GetString("mmStatusTextRunning");
                         break;
                 }
 
@@ -160,9 +160,6 @@ namespace BatchTool
             // initializeSettings, so every setting property stays null.
             if (VCProjectEditor.IsVersionSupported(VcProjectFile) == false)
             {
-                new Exception(LanguageManager.GetString("errWrongVcProjectVersion") +
-                              VcProjectFile.AlvoNixDocument.Element("VcProject").Attribute("Version").Value);
-
                 System.Windows.MessageBox.Show(
                     LanguageManager.GetString("errWrongVcProjectVersion")
                     + VcProjectFile.AlvoNixDocument.Element("VcProject").Attribute("Version").Value);
@@ -386,7 +383,6 @@ namespace BatchTool
                         stopWatch.Start();
 
                         // Run batch
-                        var startInformation = new ProcessStartInfo();
                         var process = ExternalApplication.Run(filepath, appToRun, argsPre, argsAfter,
                                                                 VcProjectFile.GetDirectoryName, true);
 
@@ -449,7 +445,7 @@ namespace BatchTool
                     }
                     catch (Exception exp)
                     {
-                        System.Windows.MessageBox.Show(exp.Message.ToString());
+                        System.Windows.MessageBox.Show(exp.Message);
                         Status = StatusType.Error;
                     }
                 }

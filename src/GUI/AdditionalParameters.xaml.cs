@@ -62,9 +62,9 @@ namespace BatchTool.GUI
         {
             try
             {
-                // With nothing selected the cast yields null and Remove does nothing; the catch
+                // With nothing selected Remove gets null and does nothing; the catch
                 // only logs, so a failed removal never closes the dialog.
-                AdditionalParametersList.Items.Remove((AdditionalParameter)AdditionalParametersList.SelectedItem);
+                AdditionalParametersList.Items.Remove(AdditionalParametersList.SelectedItem);
                 AdditionalParametersList.Items.Refresh();
             }
             catch (Exception ex)
