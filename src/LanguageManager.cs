@@ -78,11 +78,11 @@ namespace BatchTool
             return ActiveResourceDictionary;
         }
 
-        public static string GetString(string Value)
+        public static string GetString(string key)
         {
             // A language must be set first and the key must exist. For a missing key the indexer
             // returns null and ToString throws.
-            return ActiveResourceDictionary[Value].ToString();
+            return ActiveResourceDictionary[key].ToString();
         }
         #endregion
         #endregion

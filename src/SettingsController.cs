@@ -36,18 +36,18 @@ namespace BatchTool
         /// Returns true when any checked setting fails IsSettingValid, and false when all of them
         /// pass.
         /// </summary>
-        public static bool CheckSettingsValid()
+        public static bool IsAnySettingInvalid()
         {
-            bool settingHasBeenReset = false;
+            bool settingIsInvalid = false;
 
             if (!IsSettingValid(SettingName.VERICUT_PATH))
             {
-                settingHasBeenReset = true;
+                settingIsInvalid = true;
             }
 
             if (!IsSettingValid(SettingName.AdditionalParametersActive))
             {
-                settingHasBeenReset = true;
+                settingIsInvalid = true;
             }
 
 
@@ -57,16 +57,16 @@ namespace BatchTool
             {
                 if (!IsSettingValid(SettingName.PDF_PATH))
                 {
-                    settingHasBeenReset = true;
+                    settingIsInvalid = true;
                 }
 
                 if (!IsSettingValid(SettingName.BROWSER_PATH))
                 {
-                    settingHasBeenReset = true;
+                    settingIsInvalid = true;
                 }
             }
 
-            return settingHasBeenReset;
+            return settingIsInvalid;
         }
 
 
@@ -83,11 +83,11 @@ namespace BatchTool
             if (setting == SettingName.PDF_PATH) { settingIsAFile = true; }
             if (setting == SettingName.BROWSER_PATH) { settingIsAFile = true; }
 
-            string oldValue;
-            if (settingIsAFile && optionalValueToTest != "") oldValue = optionalValueToTest;
-            else oldValue = GetSetting(setting);
+            string valueToTest;
+            if (settingIsAFile && optionalValueToTest != "") valueToTest = optionalValueToTest;
+            else valueToTest = GetSetting(setting);
 
-            if (settingIsAFile) settingIsValid = File.Exists(oldValue);
+            if (settingIsAFile) settingIsValid = File.Exists(valueToTest);
             if (setting == SettingName.REPORT_TYPE) settingIsValid = true;
 
             if (setting == SettingName.WindowHeight) settingIsValid = true;

@@ -228,7 +228,7 @@ namespace BatchTool.GUI {
         private void Window_Loaded(object sender, RoutedEventArgs e) {
             // Opens the settings dialog at startup whenever this check returns true, before the
             // update check.
-            if (SettingsController.CheckSettingsValid())
+            if (SettingsController.IsAnySettingInvalid())
             {
                 SettingsDialog settings = new SettingsDialog();
                 settings.ShowDialog();

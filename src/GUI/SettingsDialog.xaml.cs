@@ -106,11 +106,11 @@ namespace BatchTool.GUI
             ShowWrongSettings();
         }
 
-        private static string ChooseFile(string dialogTitle, string defaultExt, string fiter)
+        private static string ChooseFile(string dialogTitle, string defaultExt, string filter)
         {
             OpenFileDialog fileSelectDialog = new OpenFileDialog()
             {
-                Filter = fiter,
+                Filter = filter,
                 DefaultExt = defaultExt,
                 Multiselect = false,
                 Title = dialogTitle,
@@ -138,7 +138,7 @@ namespace BatchTool.GUI
             // Refreshes the icons so the flagged fields are visible while the message box is
             // shown.
             ShowWrongSettings();
-            if (SettingsController.CheckSettingsValid())
+            if (SettingsController.IsAnySettingInvalid())
             {
                 // Answering No cancels the close and keeps the dialog open. The paths were written
                 // above before the question, so they stay stored either way.

@@ -38,20 +38,20 @@ namespace BatchTool.Tests
             SettingsController.SetSetting(SettingsController.SettingName.UseDefaultBrowser, "True");
 
             SettingsController.SetSetting(SettingsController.SettingName.VERICUT_PATH, missing);
-            Assert.True(SettingsController.CheckSettingsValid());
+            Assert.True(SettingsController.IsAnySettingInvalid());
             Assert.True(SettingsController.IsSettingValid(SettingsController.SettingName.VERICUT_PATH, file));
 
             SettingsController.SetSetting(SettingsController.SettingName.VERICUT_PATH, file);
-            Assert.False(SettingsController.CheckSettingsValid());
+            Assert.False(SettingsController.IsAnySettingInvalid());
             Assert.False(SettingsController.IsSettingValid(SettingsController.SettingName.VERICUT_PATH, missing));
 
             SettingsController.SetSetting(SettingsController.SettingName.UseDefaultBrowser, "false");
-            Assert.False(SettingsController.CheckSettingsValid());
+            Assert.False(SettingsController.IsAnySettingInvalid());
             SettingsController.SetSetting(SettingsController.SettingName.UseDefaultBrowser, "False");
-            Assert.True(SettingsController.CheckSettingsValid());
+            Assert.True(SettingsController.IsAnySettingInvalid());
             SettingsController.SetSetting(SettingsController.SettingName.PDF_PATH, file);
             SettingsController.SetSetting(SettingsController.SettingName.BROWSER_PATH, file);
-            Assert.False(SettingsController.CheckSettingsValid());
+            Assert.False(SettingsController.IsAnySettingInvalid());
         }
     }
 }
