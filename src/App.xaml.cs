@@ -52,7 +52,7 @@ namespace BatchTool
 
 
         /// <summary>
-        /// "Adds" teh referenced dlls to the main application make it one big .exe
+        /// "Adds" the referenced dlls to the main application to make it one big .exe
         /// </summary>
         private static void INCLUDE_EXTERNAL_DLL_FILES()
         {

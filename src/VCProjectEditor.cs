@@ -3,7 +3,7 @@ using CGTLib;
 namespace BatchTool
 {
     /// <summary>
-    /// The VCProjectEditor iss responsible for changing relevant properties inside the vcProject file.
+    /// The VCProjectEditor is responsible for changing relevant properties inside the vcProject file.
     /// </summary>
     public static class VCProjectEditor
     {

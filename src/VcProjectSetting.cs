@@ -103,7 +103,7 @@ namespace BatchTool
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Called when when a property value changes.
+        /// Called when a property value changes.
         /// </summary>
         /// <param name="propertyName">Name of the property being updated.</param>
         private void OnPropertyChanged(string propertyName)
